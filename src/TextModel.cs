@@ -85,7 +85,10 @@ namespace BigText
         {
             if (this.isLoaded)
             {
-                if (start > ms.Length)
+                // The buffer is always a full page long; near the end Read returns fewer bytes and
+                // only those are decoded.
+                long len = stop - start;
+                if (start >= ms.Length)
                 {
                     // A start past the end is pulled back to the last full page, e.g. length
                     // 250000 and segment 100000 give 150000.
@@ -100,9 +103,6 @@ namespace BigText
                     position = 0;
                 }
 
-                // The buffer is always a full page long; near the end Read returns fewer bytes and
-                // only those are decoded.
-                long len = stop - start;
                 byte[] buf = new byte[len];
                 ms.Position = start;
                 int read = ms.Read(buf, 0, (Int32)len);
@@ -124,7 +124,7 @@ namespace BigText
             if (this.isLoaded)
             {
                 this.position += this.segment;
-                if (this.position > ms.Length)
+                if (this.position >= ms.Length)
                 {
                     // Overshooting the end lands on the last full page instead of an empty one.
                     this.position = ms.Length - this.segment;
