@@ -70,6 +70,7 @@ namespace BigText
             model.Segment = 100;
             model.next();
             model.next();
+            Assert.Equal(100, model.Position);
             Assert.Equal(text.Substring(100, 100), model.getPreview());
             model.Position = 200;
             Assert.Equal(text.Substring(100, 100), model.getPreview());
